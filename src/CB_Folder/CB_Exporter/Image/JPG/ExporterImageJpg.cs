@@ -1,8 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using GALRANIA.Common;
-using CB_Folder_3._3.FolderSettings;
+using static CB_Folder_3._3.FolderSettings;
 using Kofax.Eclipse.Base;
 
 namespace CB_Folder.CB_Exporter.Image.JPG

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using GALRANIA.Common;
-using GALRANIA.Common.PdfLib.PdfWriter;
-using CB_Folder_3._3.FolderSettings;
+using static GALRANIA.Common.PdfLib.PdfWriter;
+using static CB_Folder_3._3.FolderSettings;
 using Kofax.Eclipse.Base;
 
 namespace CB_Folder.CB_Exporter.Image.PDF

@@ -1,0 +1,14 @@
+namespace GALRANIA.Common.PdfLib
+{
+    /// <summary>
+    /// Writes PDF files with PDFsharp.
+    /// </summary>
+    public class PdfWriter
+    {
+        public enum Compliance
+        {
+            Pdf,
+            PdfA
+        }
+    }
+}

@@ -1,27 +1,74 @@
-using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using GALRANIA.Common;
 using Kofax.Eclipse.Base;
 
 namespace CB_Folder_3._3
 {
+    /// <summary>
+    /// Forwards a document; each page, once and when first asked for, is a copy of the page image
+    /// with a demo stamp on it. A bi-level TIFF page stays bi-level.
+    /// </summary>
     internal class StampedDocument : IDocument
     {
         private readonly IDocument m_Document;
+        private readonly IPage[] m_Pages;
 
         internal StampedDocument(IDocument document)
         {
             m_Document = document;
+            m_Pages = new IPage[document.PageCount];
         }
 
         public int Number { get { return m_Document.Number; } }
 
         public int PageCount { get { return m_Document.PageCount; } }
 
-        public IPage GetPage(int pageNumber) { throw new NotImplementedException(); }
+        public IPage GetPage(int pageNumber)
+        {
+            if (null == m_Pages[pageNumber - 1])
+            {
+                IPage page = m_Document.GetPage(pageNumber);
+                string fileName = TempDirectory.NewShortFileName(".TIF");
+                Stamp(page.OutputFileName, fileName);
+                m_Pages[pageNumber - 1] = new ConvertedPage(page, fileName);
+            }
+            return m_Pages[pageNumber - 1];
+        }
 
         public int IndexDataCount { get { return m_Document.IndexDataCount; } }
 
         public string GetIndexDataLabel(int i) { return m_Document.GetIndexDataLabel(i); }
 
         public string GetIndexDataValue(int i) { return m_Document.GetIndexDataValue(i); }
+
+        /// <summary>
+        /// Writes a copy of the image with "DEMO" across its middle, as a TIFF file.
+        /// </summary>
+        private static void Stamp(string inputFileName, string outputFileName)
+        {
+            using (Image image = Image.FromFile(inputFileName))
+            using (Bitmap bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb))
+            {
+                bool biLevel = ImageFormat.Tiff.Equals(image.RawFormat) && GALRANIA.Common.ColorMode.BiLevel == new Tiff(inputFileName).ColorMode;
+                bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                using (Font font = new Font(FontFamily.GenericSansSerif, image.Width / 5, FontStyle.Bold, GraphicsUnit.Pixel))
+                using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+                {
+                    graphics.DrawImage(image, 0, 0, image.Width, image.Height);
+                    graphics.DrawString("DEMO", font, Brushes.Red, new RectangleF(0, 0, image.Width, image.Height), format);
+                }
+
+                if (biLevel)
+                {
+                    Tiff.SaveBiLevel(bitmap, outputFileName);
+                }
+                else
+                {
+                    bitmap.Save(outputFileName, ImageFormat.Tiff);
+                }
+            }
+        }
     }
 }

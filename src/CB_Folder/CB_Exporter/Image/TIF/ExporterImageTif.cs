@@ -2,24 +2,153 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using CB_Folder_3._3;
-using CB_Folder.CB_Exporter.Image;
+using GALRANIA.Common;
+using static CB_Folder_3._3.FolderSettings;
 using Kofax.Eclipse.Base;
 
 namespace CB_Folder.CB_Exporter.Image.TIF
 {
+    /// <summary>
+    /// TIFF Exporter: one multipage file per batch or per document, or one file per page.
+    /// This implements <see cref="ICBExporterImage"/>
+    /// </summary>
     internal class ExporterImageTif : ICBExporterImage
     {
-        public string StringId { get { throw new NotImplementedException(); } }
+        private int m_ImageFileLevel;
+
+        /// <summary>
+        /// Page files kept until EndBatch at batch level
+        /// </summary>
+        private List<string> m_BatchPages;
+
+        #region ICBExporterImage members
+        public string StringId { get { return "ImageTIF"; } }
         public Guid Id { get { return new Guid("1C9B5F3A-7E2D-4A86-B054-3D8F6A2C1E97"); } }
+        public override string ToString() { return "TIF - Tagged Image File Format"; }
         public DataType DataType { get { return DataType.Image; } }
-        public string DefaultExtension { get { throw new NotImplementedException(); } }
-        public bool IsCustomizable { get { throw new NotImplementedException(); } }
-        public void DeserializeSettings(Stream input) { throw new NotImplementedException(); }
-        public void SerializeSettings(Stream output) { throw new NotImplementedException(); }
-        public void Setup(IList<IExporter> exporters, IJob job, ICollection indexFieldNames, IDictionary<string, string> releaseData, IApplication licenseData, FolderSettings.ImageLevel imageLevel) { throw new NotImplementedException(); }
-        public void StartBatch(IBatch batch, IList<IExporter> exporters, IDictionary<string, string> releaseData, IApplication licenseData, DateTime exportStart, int imageFileLevel) { throw new NotImplementedException(); }
-        public DocumentInfo Document(IDocument document, DateTime documentExportTime, IDictionary<string, string> indexFields) { throw new NotImplementedException(); }
-        public DocumentInfo EndBatch(ReleaseResult result) { throw new NotImplementedException(); }
+        public string DefaultExtension
+        {
+            get
+            {
+                return ".TIF";
+            }
+        }
+        public bool IsCustomizable { get { return false; } }
+
+        /// <summary>
+        /// Load the exporter's settings from the storage: a version int of 0, read failures ignored.
+        /// </summary>
+        /// <param name="input"></param>
+        public void DeserializeSettings(Stream input)
+        {
+            using (var reader = new Deserializer(input))
+            {
+                try
+                {
+                    var version = reader.ReadInt32();
+                    if (version != 0)
+                    {
+                        throw new Exception(StringId + ": Deserialization: Unexpected version.");
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// save up the exporter's setting to persistent storage
+        /// </summary>
+        /// <param name="output">output stream to write the settings to.</param>
+        public void SerializeSettings(Stream output)
+        {
+            using (var writer = new Serializer(output))
+            {
+                writer.Write(0);
+            }
+        }
+
+        /// <summary>
+        /// This exporter has nothing to set up.
+        /// </summary>
+        public void Setup(IList<IExporter> exporters, IJob job, ICollection indexFieldNames, IDictionary<string, string> releaseData, IApplication licenseData, ImageLevel imageLevel)
+        {
+        }
+
+        /// <summary>
+        /// Initialize the exporter for a batch.
+        /// </summary>
+        /// <param name="imageFileLevel">The image output level.</param>
+        public void StartBatch(IBatch batch, IList<IExporter> exporters, IDictionary<string, string> releaseData, IApplication licenseData, DateTime exportStart, int imageFileLevel)
+        {
+            m_ImageFileLevel = imageFileLevel;
+            m_BatchPages = new List<string>();
+        }
+
+        /// <summary>
+        /// Export a document: its pages are TIFF files already.
+        /// </summary>
+        /// <param name="document">The current Document instance.</param>
+        /// <param name="documentExportTime">The start time of the current document.</param>
+        /// <param name="indexFields">The index fields for the current document.</param>
+        /// <returns>The exported file info (nothing at batch level).</returns>
+        public DocumentInfo Document(IDocument document, DateTime documentExportTime, IDictionary<string, string> indexFields)
+        {
+            var documentInfo = new DocumentInfo();
+            var pages = new List<string>();
+            for (int pageNo = 1; pageNo <= document.PageCount; pageNo++)
+            {
+                pages.Add(document.GetPage(pageNo).OutputFileName);
+            }
+
+            if (0 == m_ImageFileLevel)
+            {
+                m_BatchPages.AddRange(pages);
+            }
+            else if (1 == m_ImageFileLevel)
+            {
+                documentInfo.Append(Save(pages));
+            }
+            else if (2 == m_ImageFileLevel)
+            {
+                foreach (string page in pages)
+                {
+                    documentInfo.Append(Save(new[] { page }));
+                }
+            }
+            else
+            {
+                throw new Exception("Unexpected image level");
+            }
+
+            return documentInfo;
+        }
+
+        /// <summary>
+        /// At batch level, writes the kept pages as the batch's one part.
+        /// </summary>
+        /// <param name="result">The batch release result.</param>
+        /// <returns>The summary of the export for the batch.</returns>
+        public DocumentInfo EndBatch(ReleaseResult result)
+        {
+            var documentInfo = new DocumentInfo();
+            if (0 != m_BatchPages.Count)
+            {
+                documentInfo.Append(Save(m_BatchPages));
+            }
+            return documentInfo;
+        }
+        #endregion
+
+        /// <summary>
+        /// Writes the pages into a new temp file (the connector moves it away).
+        /// </summary>
+        private FilePartInfo Save(IList<string> pages)
+        {
+            string outputFile = TempDirectory.NewShortFileName(DefaultExtension);
+            Tiff.Merge(pages, outputFile);
+            return new FilePartInfo(outputFile, pages.Count);
+        }
     }
 }

@@ -3,22 +3,41 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using CB_Folder_3._3;
-using CB_Folder.CB_Exporter.Index.Batch;
 using Kofax.Eclipse.Base;
 
 namespace CB_Folder.CB_Exporter.Index.Batch.TXT
 {
+    /// <summary>
+    /// One text file for the batch, a line per document part (<see cref="IndexTxt"/>).
+    /// </summary>
     internal class ExporterIndexBatchTxt : ICBExporterIndexBatch
     {
-        public string StringId { get { throw new NotImplementedException(); } }
+        private string m_FileName;
+
+        public string StringId { get { return "IndexBatchTXT"; } }
         public Guid Id { get { return new Guid("9F61814D-478A-4594-847B-791632769F9E"); } }
-        public string DefaultExtension { get { throw new NotImplementedException(); } }
-        public bool IsCustomizable { get { throw new NotImplementedException(); } }
-        public void DeserializeSettings(Stream input) { throw new NotImplementedException(); }
-        public void SerializeSettings(Stream output) { throw new NotImplementedException(); }
-        public void Setup(IList<IExporter> exporters, IJob job, ICollection indexFieldNames, IDictionary<string, string> releaseData, IApplication licenseData, FolderSettings.ImageLevel imageLevel) { throw new NotImplementedException(); }
-        public void StartBatch(IBatch batch, IDictionary<string, string> releaseData, IApplication licenseData, DateTime exportStart, string exportFolder, string fileName) { throw new NotImplementedException(); }
-        public void Document(IDocument document, string batchImageFileName, FilePartInfo[] parts, DateTime exportTime, string inputFileName) { throw new NotImplementedException(); }
-        public void EndBatch(ReleaseResult result) { throw new NotImplementedException(); }
+        public override string ToString() { return "TXT - Text file"; }
+        public string DefaultExtension { get { return ".TXT"; } }
+        public bool IsCustomizable { get { return false; } }
+        public void DeserializeSettings(Stream input) { IndexFormat.ReadVersion(input); }
+        public void SerializeSettings(Stream output) { IndexFormat.WriteVersion(output); }
+
+        public void Setup(IList<IExporter> exporters, IJob job, ICollection indexFieldNames, IDictionary<string, string> releaseData, IApplication licenseData, FolderSettings.ImageLevel imageLevel)
+        {
+        }
+
+        public void StartBatch(IBatch batch, IDictionary<string, string> releaseData, IApplication licenseData, DateTime exportStart, string exportFolder, string fileName)
+        {
+            m_FileName = fileName;
+        }
+
+        public void Document(IDocument document, string batchImageFileName, FilePartInfo[] parts, DateTime exportTime, string inputFileName)
+        {
+            File.AppendAllLines(m_FileName, IndexTxt.Lines(document, batchImageFileName, parts));
+        }
+
+        public void EndBatch(ReleaseResult result)
+        {
+        }
     }
 }

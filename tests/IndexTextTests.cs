@@ -22,7 +22,8 @@ namespace CB_Folder_Ext.Tests
         private const string Tif = "1C9B5F3A-7E2D-4A86-B054-3D8F6A2C1E97";
         private const string Note = "No image file name, because no image file is created.";
 
-        /// <summary>Settings exporting into export; image files of type image at level, or none when image is null.</summary>
+        /// <summary>Settings exporting into export; image files of type image at level, or none when image is null.
+        /// Image file names keep the template's "\", as the connector passes them.</summary>
         private static FolderSettings Settings(string export, string image, FolderSettings.ImageLevel level)
         {
             FolderSettings settings = TestHost.Settings(export);
@@ -53,7 +54,7 @@ namespace CB_Folder_Ext.Tests
         [Theory]
         [InlineData(Txt, null, 1, ".TXT", new[] { Note, Note })]
         [InlineData(Xml, Tif, 0, ".XML", new[] { "B.TIF", "B.TIF" })]
-        [InlineData(Custom, Tif, 1, ".TXT", new[] { "B/00000001.TIF", "B/00000002.TIF" })]
+        [InlineData(Custom, Tif, 1, ".TXT", new[] { "B\\00000001.TIF", "B\\00000002.TIF" })]
         public void BatchIndexListsEveryDocument(string type, string image, int level, string extension, string[] imageFiles)
         {
             string export = TestHost.NewFolder();
@@ -86,7 +87,7 @@ namespace CB_Folder_Ext.Tests
             {
                 string index = File.ReadAllText(Path.Combine(export, "B", "0000000" + n + extension));
                 Assert.Contains("Doc" + n, index);
-                Assert.Contains(null == image ? Note : Path.Combine(export, "B", "0000000" + n + ".TIF"), index);
+                Assert.Contains(null == image ? Note : Path.Combine(export, "B\\0000000" + n + ".TIF"), index);
             }
         }
 

@@ -1,15 +1,15 @@
-// Part of the example host stand-in: the host's own exporters, handed to the connector as the real
-// host hands its own (file type, JPG and OCR converters; PDF and PDF/A exporters).
+// Part of the example host stand-in: the exporters the host hands to the connector.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using BitMiracle.LibTiff.Classic;
 using Kofax.Eclipse.Base;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
-using BitMiracle.LibTiff.Classic;
+using PdfSharp.UniversalAccessibility;
 
 namespace Host
 {
@@ -19,61 +19,44 @@ namespace Host
         {
             return new List<IExporter>
             {
-                new FileTypeConverter(), new JpgConverter(), new OcrConverter(),
+                new ImageConverter("{E783CBD1-2BB3-41EA-A725-72DEDF556ABF}", ImageFormat.Tiff),
+                new ImageConverter("{cd232002-0fa5-4d13-bc79-10722434b54a}", ImageFormat.Jpeg),
+                new OcrConverter(),
                 new PdfExporter("{2b1f36cb-d295-45c4-85cb-11d743dfdbe4}", false),
                 new PdfExporter("{b8ed3080-72c5-4f2b-976d-3629dd70cd48}", true)
             };
         }
-
-        /// <summary>The page is a TIFF whose samples are 1 bit (libgdiplus would widen it).</summary>
-        internal static bool IsTiff(string fileName, bool biLevel)
-        {
-            string extension = Path.GetExtension(fileName).ToLowerInvariant();
-            if (".tif" != extension && ".tiff" != extension)
-            {
-                return false;
-            }
-            using (Tiff tiff = Tiff.Open(fileName, "r"))
-            {
-                return !biLevel || 1 == tiff.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt();
-            }
-        }
     }
 
-    /// <summary>Converts a page to TIFF; a TIFF passes unchanged.</summary>
-    public class FileTypeConverter : IPageOutputConverter
+    /// <summary>Converts a page to TIFF or JPEG; a TIFF stays as it is for TIFF or when 1-bit.</summary>
+    public class ImageConverter : IPageOutputConverter
     {
-        public Guid Id { get { return new Guid("{E783CBD1-2BB3-41EA-A725-72DEDF556ABF}"); } }
+        private readonly ImageFormat m_Format;
+
+        public ImageConverter(string id, ImageFormat format)
+        {
+            Id = new Guid(id);
+            m_Format = format;
+        }
+
+        public Guid Id { get; private set; }
 
         public void Convert(IPage page, string outputFileName)
         {
-            if (HostExporters.IsTiff(page.OutputFileName, false))
+            if (Path.GetExtension(page.OutputFileName).ToUpperInvariant().StartsWith(".TIF"))
             {
-                File.Copy(page.OutputFileName, outputFileName);
-                return;
+                using (Tiff tiff = Tiff.Open(page.OutputFileName, "r"))
+                {
+                    if (m_Format.Equals(ImageFormat.Tiff) || 1 == tiff.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt())
+                    {
+                        File.Copy(page.OutputFileName, outputFileName);
+                        return;
+                    }
+                }
             }
             using (Image image = Image.FromFile(page.OutputFileName))
             {
-                image.Save(outputFileName, ImageFormat.Tiff);
-            }
-        }
-    }
-
-    /// <summary>Converts a page to JPEG; a bi-level page stays TIFF.</summary>
-    public class JpgConverter : IPageOutputConverter
-    {
-        public Guid Id { get { return new Guid("{cd232002-0fa5-4d13-bc79-10722434b54a}"); } }
-
-        public void Convert(IPage page, string outputFileName)
-        {
-            if (HostExporters.IsTiff(page.OutputFileName, true))
-            {
-                File.Copy(page.OutputFileName, outputFileName);
-                return;
-            }
-            using (Image image = Image.FromFile(page.OutputFileName))
-            {
-                image.Save(outputFileName, ImageFormat.Jpeg);
+                image.Save(outputFileName, m_Format);
             }
         }
     }
@@ -86,11 +69,7 @@ namespace Host
         public void Convert(IPage page, string outputFileName)
         {
             string outBase = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            ProcessStartInfo start = new ProcessStartInfo("tesseract", string.Format("\"{0}\" \"{1}\"", page.OutputFileName, outBase))
-            {
-                UseShellExecute = false,
-                RedirectStandardError = true
-            };
+            ProcessStartInfo start = new ProcessStartInfo("tesseract", $"\"{page.OutputFileName}\" \"{outBase}\"") { UseShellExecute = false, RedirectStandardError = true };
             using (Process process = Process.Start(start))
             {
                 string error = process.StandardError.ReadToEnd();
@@ -104,7 +83,7 @@ namespace Host
         }
     }
 
-    /// <summary>Writes all pages into one PDF (or PDF/A) file.</summary>
+    /// <summary>Writes all pages into one PDF or PDF/A file.</summary>
     public class PdfExporter : IExporterEx
     {
         private readonly bool m_PdfA;
@@ -127,24 +106,30 @@ namespace Host
         {
             using (PdfDocument document = new PdfDocument())
             {
+                // PDF/A: PDFsharp wants every drawing inside a structure element.
+                StructureBuilder structure = null;
                 if (m_PdfA)
                 {
                     document.SetPdfA();
+                    structure = UAManager.ForDocument(document).StructureBuilder;
                 }
                 foreach (IPage page in pages)
                 {
-                    // PDFsharp's core build reads no TIFF: the page goes over as PNG.
+                    // PDFsharp's core build reads no TIFF.
                     using (Image image = Image.FromFile(page.OutputFileName))
                     using (MemoryStream png = new MemoryStream())
                     {
                         image.Save(png, ImageFormat.Png);
                         PdfPage pdfPage = document.AddPage();
-                        pdfPage.Width = XUnit.FromPoint(image.Width * 72 / image.HorizontalResolution);
-                        pdfPage.Height = XUnit.FromPoint(image.Height * 72 / image.VerticalResolution);
+                        XRect box = new XRect(0, 0, image.Width * 72 / image.HorizontalResolution, image.Height * 72 / image.VerticalResolution);
+                        pdfPage.Width = box.Width;
+                        pdfPage.Height = box.Height;
                         using (XGraphics graphics = XGraphics.FromPdfPage(pdfPage))
                         using (XImage xImage = XImage.FromStream(png))
                         {
-                            graphics.DrawImage(xImage, 0, 0, pdfPage.Width.Point, pdfPage.Height.Point);
+                            structure?.BeginElement(PdfIllustrationElementTag.Figure, "Page", box);
+                            graphics.DrawImage(xImage, box);
+                            structure?.End();
                         }
                     }
                 }

@@ -1,5 +1,5 @@
-// The example host: a stand-in for the document-capture program that loads the connector. It does
-// the host's part of a setup and of a release, and no more.
+// Part of the example host stand-in: the capture program that loads the connector; it does the
+// host's part of a setup and of a release, and no more.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,6 @@ namespace Host
 {
     public static class Program
     {
-        /// <summary>Host.exe setup|release &lt;settings file&gt; &lt;batch folder&gt;</summary>
         [STAThread]
         public static int Main(string[] args)
         {
@@ -24,13 +23,12 @@ namespace Host
                 if ("setup" == args[0])
                 {
                     Setup(connector, args[1], args[2]);
-                    Console.WriteLine("Settings saved: {0}", args[1]);
                 }
                 else
                 {
-                    FolderBatch batch = Release(connector, args[1], args[2]);
-                    Console.WriteLine("Batch {0} exported: {1} documents.", batch.Name, batch.DocumentCount);
+                    Release(connector, args[1], args[2]);
                 }
+                Console.WriteLine("setup" == args[0] ? "Settings saved: " + args[1] : "Batch exported: " + args[2]);
                 return 0;
             }
             catch (Exception exception)
@@ -40,37 +38,25 @@ namespace Host
             }
         }
 
-        /// <summary>
-        /// Loads the settings (empty when the file is new), lets the connector's window change them
-        /// and saves them back.
-        /// </summary>
+        /// <summary>Runs the connector's window on the settings (empty when new) and saves them.</summary>
         public static void Setup(IReleaseScript2 connector, string settingsFile, string batchFolder)
         {
-            FolderBatch batch = new FolderBatch(batchFolder);
-            LoadSettings(connector, settingsFile);
-            IList<IExporter> exporters = HostExporters.Create();
-            connector.CustomizeSettings(exporters, batch, HostApplication.Instance);
-            connector.Setup(exporters, batch, new Dictionary<string, string>(), HostApplication.Instance);
+            FolderBatch batch = Load(connector, settingsFile, batchFolder);
+            connector.Setup(HostExporters.Create(), batch, new Dictionary<string, string>(), HostApplication.Instance);
             using (FileStream output = File.Create(settingsFile))
             {
                 connector.SerializeSettings(output);
             }
         }
 
-        /// <summary>
-        /// Releases the batch folder; a failure ends the batch and the release as FAILED and is
-        /// thrown on.
-        /// </summary>
+        /// <summary>Releases the batch; a failure ends it as FAILED and is thrown on.</summary>
         public static FolderBatch Release(IReleaseScript2 connector, string settingsFile, string batchFolder)
         {
-            FolderBatch batch = new FolderBatch(batchFolder);
-            LoadSettings(connector, settingsFile);
-            IList<IExporter> exporters = HostExporters.Create();
-            connector.CustomizeSettings(exporters, batch, HostApplication.Instance);
+            FolderBatch batch = Load(connector, settingsFile, batchFolder);
             object release = null;
             try
             {
-                release = connector.StartRelease(exporters, batch.IndexFields, new Dictionary<string, string>(), HostApplication.Instance);
+                release = connector.StartRelease(HostExporters.Create(), batch.IndexFields, new Dictionary<string, string>(), HostApplication.Instance);
                 object handle = connector.StartBatch(batch);
                 try
                 {
@@ -95,16 +81,18 @@ namespace Host
             return batch;
         }
 
-        private static void LoadSettings(IReleaseScript2 connector, string settingsFile)
+        private static FolderBatch Load(IReleaseScript2 connector, string settingsFile, string batchFolder)
         {
+            FolderBatch batch = new FolderBatch(batchFolder);
             using (Stream input = File.Exists(settingsFile) ? (Stream)File.OpenRead(settingsFile) : new MemoryStream())
             {
                 connector.DeserializeSettings(input);
             }
+            connector.CustomizeSettings(HostExporters.Create(), batch, HostApplication.Instance);
+            return batch;
         }
     }
 
-    /// <summary>The licence data the host hands to its connectors.</summary>
     public class HostApplication : IApplication
     {
         public static readonly HostApplication Instance = new HostApplication();

@@ -60,14 +60,7 @@ namespace CB_Folder_3._3
                     graphics.DrawString("DEMO", font, Brushes.Red, new RectangleF(0, 0, image.Width, image.Height), format);
                 }
 
-                if (biLevel)
-                {
-                    Tiff.SaveBiLevel(bitmap, outputFileName);
-                }
-                else
-                {
-                    bitmap.Save(outputFileName, ImageFormat.Tiff);
-                }
+                Tiff.Save(bitmap, outputFileName, biLevel);
             }
         }
     }

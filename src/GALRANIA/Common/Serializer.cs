@@ -65,7 +65,7 @@ namespace GALRANIA.Common
             foreach (Environment.SpecialFolder folder in Enum.GetValues(typeof(Environment.SpecialFolder)))
             {
                 string folderPath = Environment.GetFolderPath(folder).TrimEnd('\\', '/');
-                if (folderPath.Length > bestFolder.Length && path.StartsWith(folderPath, StringComparison.OrdinalIgnoreCase) &&
+                if (0 < folderPath.Length && folderPath.Length >= bestFolder.Length && path.StartsWith(folderPath, StringComparison.OrdinalIgnoreCase) &&
                     (path.Length == folderPath.Length || '\\' == path[folderPath.Length] || '/' == path[folderPath.Length]))
                 {
                     bestFolder = folderPath;

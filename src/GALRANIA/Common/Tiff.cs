@@ -99,9 +99,10 @@ namespace GALRANIA.Common
         }
 
         /// <summary>
-        /// Saves the bitmap as a 1-bit CCITT G4 TIFF: dark pixels become black.
+        /// Saves the bitmap with its resolution as an RGB TIFF, or as a 1-bit G4 TIFF where dark
+        /// pixels become black.
         /// </summary>
-        public static void SaveBiLevel(Bitmap bitmap, string fileName)
+        public static void Save(Bitmap bitmap, string fileName, bool biLevel)
         {
             int width = bitmap.Width;
             int height = bitmap.Height;
@@ -114,22 +115,29 @@ namespace GALRANIA.Common
             {
                 tiff.SetField(TiffTag.IMAGEWIDTH, width);
                 tiff.SetField(TiffTag.IMAGELENGTH, height);
-                tiff.SetField(TiffTag.BITSPERSAMPLE, 1);
-                tiff.SetField(TiffTag.SAMPLESPERPIXEL, 1);
-                tiff.SetField(TiffTag.COMPRESSION, Compression.CCITTFAX4);
-                tiff.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISWHITE);
+                tiff.SetField(TiffTag.BITSPERSAMPLE, biLevel ? 1 : 8);
+                tiff.SetField(TiffTag.SAMPLESPERPIXEL, biLevel ? 1 : 3);
+                tiff.SetField(TiffTag.COMPRESSION, biLevel ? Compression.CCITTFAX4 : Compression.LZW);
+                tiff.SetField(TiffTag.PHOTOMETRIC, biLevel ? Photometric.MINISWHITE : Photometric.RGB);
+                tiff.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
                 tiff.SetField(TiffTag.ROWSPERSTRIP, height);
                 tiff.SetField(TiffTag.XRESOLUTION, bitmap.HorizontalResolution);
                 tiff.SetField(TiffTag.YRESOLUTION, bitmap.VerticalResolution);
                 tiff.SetField(TiffTag.RESOLUTIONUNIT, ResUnit.INCH);
-                byte[] line = new byte[(width + 7) / 8];
+                byte[] line = new byte[biLevel ? (width + 7) / 8 : width * 3];
                 for (int y = 0; y < height; y++)
                 {
                     System.Array.Clear(line, 0, line.Length);
                     for (int x = 0; x < width; x++)
                     {
                         Color color = Color.FromArgb(pixels[y * width + x]);
-                        if (color.R * 299 + color.G * 587 + color.B * 114 < 128000)
+                        if (!biLevel)
+                        {
+                            line[3 * x] = color.R;
+                            line[3 * x + 1] = color.G;
+                            line[3 * x + 2] = color.B;
+                        }
+                        else if (color.R * 299 + color.G * 587 + color.B * 114 < 128000)
                         {
                             line[x >> 3] |= (byte)(0x80 >> (x & 7));
                         }

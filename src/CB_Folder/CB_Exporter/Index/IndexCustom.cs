@@ -19,10 +19,16 @@ namespace CB_Folder.CB_Exporter.Index
 
         internal static string Read(Stream input)
         {
-            IndexFormat.ReadVersion(input);
             using (Deserializer reader = new Deserializer(input))
             {
-                return reader.ReadString();
+                try
+                {
+                    return IndexFormat.ReadVersion(input) ? reader.ReadString() : DefaultTemplate;
+                }
+                catch (Exception)
+                {
+                    return DefaultTemplate;
+                }
             }
         }
 

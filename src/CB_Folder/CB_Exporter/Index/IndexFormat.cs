@@ -11,13 +11,20 @@ namespace CB_Folder.CB_Exporter.Index
     /// </summary>
     internal static class IndexFormat
     {
-        internal static void ReadVersion(Stream input)
+        /// <summary>
+        /// A bad or empty stream is ignored, as the other exporters do, so the defaults stay.
+        /// </summary>
+        internal static bool ReadVersion(Stream input)
         {
             using (Deserializer reader = new Deserializer(input))
             {
-                if (0 != reader.ReadInt32())
+                try
                 {
-                    throw new Exception("Deserialization: Unexpected version.");
+                    return 0 == reader.ReadInt32();
+                }
+                catch (Exception)
+                {
+                    return false;
                 }
             }
         }

@@ -1,7 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Runtime.InteropServices;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
+using PdfSharp.Pdf.Security;
+using PdfSharp.UniversalAccessibility;
+
 namespace GALRANIA.Common.PdfLib
 {
     /// <summary>
-    /// Writes PDF files with PDFsharp.
+    /// Writes PDF files with PDFsharp: a new document whose pages are images or the pages of
+    /// another PDF, with the options of <see cref="PdfSettings"/>.
     /// </summary>
     public class PdfWriter
     {
@@ -9,6 +22,227 @@ namespace GALRANIA.Common.PdfLib
         {
             Pdf,
             PdfA
+        }
+
+        /// <summary>
+        /// Open action view of each Magnification up to FitVisibleWidth, and its count of null
+        /// parameters; the zoom percentages use /XYZ.
+        /// </summary>
+        private static readonly string[] s_Views = { "/XYZ", "/Fit", "/FitH", "/FitV", "/FitB", "/FitBH" };
+        private static readonly int[] s_ViewParameters = { 3, 0, 1, 1, 0, 1 };
+
+        private readonly PdfDocument m_Document = new PdfDocument();
+
+        /// <summary>
+        /// A new empty document. PDF/A is set before any page is drawn, since PDFsharp then
+        /// wants each drawing inside a structure element.
+        /// </summary>
+        public PdfWriter(Compliance compliance)
+        {
+            if (Compliance.PdfA == compliance)
+            {
+                m_Document.SetPdfA();
+            }
+        }
+
+        /// <summary>
+        /// Adds one page showing the image file (a one-page TIFF), sized by its resolution. PDFsharp
+        /// does not read TIFF: a bi-level page goes in as a 1-bit PNG, any other as a JPEG.
+        /// </summary>
+        public void AddImage(string fileName)
+        {
+            bool biLevel = ColorMode.BiLevel == new Tiff(fileName).ColorMode;
+            using (Bitmap image = new Bitmap(fileName))
+            using (MemoryStream stream = new MemoryStream())
+            {
+                if (biLevel)
+                {
+                    using (Bitmap bits = BiLevel(image))
+                    {
+                        bits.Save(stream, ImageFormat.Png);
+                    }
+                }
+                else
+                {
+                    image.Save(stream, ImageFormat.Jpeg);
+                }
+                stream.Position = 0;
+
+                // A TIFF without resolution reads as 0 under Mono, as 96 dpi under Windows.
+                float dpiX = 0 < image.HorizontalResolution ? image.HorizontalResolution : 96;
+                float dpiY = 0 < image.VerticalResolution ? image.VerticalResolution : 96;
+                using (XImage page = XImage.FromStream(stream))
+                {
+                    AddPage(page, image.Width * 72.0 / dpiX, image.Height * 72.0 / dpiY);
+                }
+            }
+        }
+
+        public void Save(string fileName)
+        {
+            m_Document.Save(fileName);
+        }
+
+        /// <summary>
+        /// Writes the pages of a PDF file again, with the options, into new temporary files: one,
+        /// or with maximumSize (bytes) above 0 parts of at most that size (a page too large alone
+        /// makes a part of its own). Bookmarks are titles with a page index of the file. The result
+        /// is PDF/A when the settings or the file are, unless passwords encrypt it (PDF/A forbids
+        /// that). Returns each part's file name and page count.
+        /// </summary>
+        public static List<KeyValuePair<string, int>> Write(string fileName, PdfSettings settings, IList<KeyValuePair<string, int>> bookmarks, long maximumSize)
+        {
+            List<KeyValuePair<string, int>> parts = new List<KeyValuePair<string, int>>();
+            using (PdfDocument document = PdfReader.Open(fileName, PdfDocumentOpenMode.Import))
+            using (XPdfForm source = XPdfForm.FromFile(fileName))
+            {
+                bool pdfA = (Compliance.PdfA == settings.Compliance || null != document.Internals.Catalog.Elements["/OutputIntents"]) &&
+                    0 == settings.UserPassword.Length && 0 == settings.OwnerPassword.Length;
+                for (int start = 0; start < source.PageCount; )
+                {
+                    string part = TempDirectory.NewShortFileName(".PDF");
+                    int count = source.PageCount - start;
+                    for (; ; )
+                    {
+                        PdfWriter writer = new PdfWriter(pdfA ? Compliance.PdfA : Compliance.Pdf);
+                        for (int i = start; i < start + count; i++)
+                        {
+                            source.PageIndex = i;
+                            writer.AddPage(source, source.PointWidth, source.PointHeight);
+                        }
+                        foreach (KeyValuePair<string, int> bookmark in bookmarks)
+                        {
+                            if (start <= bookmark.Value && bookmark.Value < start + count)
+                            {
+                                writer.m_Document.Outlines.Add(bookmark.Key, writer.m_Document.Pages[bookmark.Value - start], true);
+                            }
+                        }
+                        writer.Apply(settings);
+                        writer.Save(part);
+
+                        // Too large: try fewer pages, in proportion to the size
+                        long size = new FileInfo(part).Length;
+                        if (0 >= maximumSize || size <= maximumSize || 1 == count)
+                        {
+                            break;
+                        }
+                        count = Math.Max(1, Math.Min(count - 1, (int)(count * maximumSize / size)));
+                    }
+                    parts.Add(new KeyValuePair<string, int>(part, count));
+                    start += count;
+                }
+            }
+            return parts;
+        }
+
+        /// <summary>
+        /// Adds a page of the given size (points) showing the image.
+        /// </summary>
+        private void AddPage(XImage image, double width, double height)
+        {
+            PdfPage page = m_Document.AddPage();
+            page.Width = XUnit.FromPoint(width);
+            page.Height = XUnit.FromPoint(height);
+            using (XGraphics graphics = XGraphics.FromPdfPage(page))
+            {
+                StructureBuilder structure = m_Document.IsPdfA ? UAManager.ForDocument(m_Document).StructureBuilder : null;
+                structure?.BeginElement(PdfIllustrationElementTag.Figure, "Page " + m_Document.PageCount, new XRect(0, 0, width, height));
+                graphics.DrawImage(image, 0, 0, width, height);
+                structure?.End();
+            }
+        }
+
+        /// <summary>
+        /// Document info, custom properties, viewer preferences, page mode and layout, open
+        /// action, then passwords and permissions (encryption happens when saving, last).
+        /// </summary>
+        private void Apply(PdfSettings settings)
+        {
+            m_Document.Info.Title = settings.Title;
+            m_Document.Info.Author = settings.Author;
+            m_Document.Info.Subject = settings.Subject;
+            m_Document.Info.Keywords = settings.Keywords;
+            if (settings.UseCustomProperties)
+            {
+                foreach (string line in settings.CustomProperties)
+                {
+                    int equal = line.IndexOf('=');
+                    if (0 < equal)
+                    {
+                        m_Document.Info.Elements.SetString("/" + line.Substring(0, equal).Trim(), line.Substring(equal + 1));
+                    }
+                }
+            }
+
+            PdfViewerPreferences preferences = m_Document.ViewerPreferences;
+            preferences.FitWindow = settings.ResizeToPage;
+            preferences.CenterWindow = settings.Center;
+            preferences.DisplayDocTitle = settings.ShowTitle;
+            preferences.HideMenubar = !settings.ShowMenuBar;
+            preferences.HideToolbar = !settings.ShowToolBars;
+            preferences.HideWindowUI = !settings.ShowWindowControls;
+            // Navigation values are those of PdfPageMode: UseNone, UseOutlines, UseThumbs
+            m_Document.PageMode = settings.FullScreen ? PdfPageMode.FullScreen : (PdfPageMode)settings.Navigate;
+            m_Document.PageLayout = (PdfPageLayout)settings.Layout;
+
+            int view = (int)settings.Magnify;
+            PdfArray destination = new PdfArray(m_Document, m_Document.Pages[Math.Min(settings.StartPage, m_Document.PageCount) - 1].Reference,
+                new PdfName(view < s_Views.Length ? s_Views[view] : "/XYZ"));
+            for (int i = (view < s_Views.Length ? s_ViewParameters[view] : 3); 0 < i; i--)
+            {
+                destination.Elements.Add(PdfNull.Value);
+            }
+            if (s_Views.Length <= view)
+            {
+                // Zoom25 ... Zoom400
+                destination.Elements[4] = new PdfReal(int.Parse(settings.Magnify.ToString().Substring(4)) / 100.0);
+            }
+            m_Document.Internals.Catalog.Elements["/OpenAction"] = destination;
+
+            if (0 != settings.UserPassword.Length || 0 != settings.OwnerPassword.Length)
+            {
+                PdfSecuritySettings security = m_Document.SecuritySettings;
+                security.UserPassword = settings.UserPassword;
+                security.OwnerPassword = settings.OwnerPassword;
+                security.PermitPrint = 0 != (settings.Allowed & PdfSettings.Permissions.Print);
+                security.PermitModifyDocument = 0 != (settings.Allowed & PdfSettings.Permissions.Modify);
+                security.PermitExtractContent = 0 != (settings.Allowed & PdfSettings.Permissions.Copy);
+                security.PermitAnnotations = 0 != (settings.Allowed & PdfSettings.Permissions.Annotate);
+                security.PermitFormsFill = 0 != (settings.Allowed & PdfSettings.Permissions.FillForms);
+                security.PermitAssembleDocument = 0 != (settings.Allowed & PdfSettings.Permissions.Assemble);
+                security.PermitFullQualityPrint = 0 != (settings.Allowed & PdfSettings.Permissions.PrintHighQuality);
+            }
+        }
+
+        /// <summary>
+        /// A 1-bit copy of the image (PDFsharp keeps a 1-bit PNG 1-bit); libgdiplus reads a
+        /// bi-level TIFF as 24-bit and cannot convert it itself.
+        /// </summary>
+        private static Bitmap BiLevel(Bitmap image)
+        {
+            Rectangle rectangle = new Rectangle(0, 0, image.Width, image.Height);
+            Bitmap bits = new Bitmap(image.Width, image.Height, PixelFormat.Format1bppIndexed);
+            BitmapData source = image.LockBits(rectangle, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+            BitmapData target = bits.LockBits(rectangle, ImageLockMode.WriteOnly, PixelFormat.Format1bppIndexed);
+            byte[] line = new byte[source.Stride];
+            byte[] row = new byte[target.Stride];
+            for (int y = 0; y < image.Height; y++)
+            {
+                Marshal.Copy(source.Scan0 + y * source.Stride, line, 0, line.Length);
+                Array.Clear(row, 0, row.Length);
+                for (int x = 0; x < image.Width; x++)
+                {
+                    // Palette entry 1 is white
+                    if (128 <= line[3 * x])
+                    {
+                        row[x >> 3] |= (byte)(0x80 >> (x & 7));
+                    }
+                }
+                Marshal.Copy(row, 0, target.Scan0 + y * target.Stride, row.Length);
+            }
+            image.UnlockBits(source);
+            bits.UnlockBits(target);
+            return bits;
         }
     }
 }

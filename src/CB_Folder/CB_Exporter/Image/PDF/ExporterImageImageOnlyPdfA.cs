@@ -1,14 +1,15 @@
 using System;
-using System.Collections.Generic;
-using Kofax.Eclipse.Base;
+using GALRANIA.Common.PdfLib;
 
 namespace CB_Folder.CB_Exporter.Image.PDF
 {
-    internal class ExporterImageImageOnlyPdfA : IExporterEx
+    /// <summary>
+    /// The "PDF/A (Image Only)" flavour.
+    /// </summary>
+    internal class ExporterImageImageOnlyPdfA : ExporterImageImageOnlyPdf
     {
-        public Guid Id { get { throw new NotImplementedException(); } }
-        public bool IsCustomizable { get { return false; } }
-        public void Setup(IJob job, IDictionary<string, string> releaseData, bool flag) { throw new NotImplementedException(); }
-        public void Convert(IList<IPage> pages, string outputFileName) { throw new NotImplementedException(); }
+        public override Guid Id { get { return new Guid("{662B39A6-86BE-4BF3-B8C6-4D1959F681AA}"); } }
+
+        protected override PdfWriter.Compliance Compliance { get { return PdfWriter.Compliance.PdfA; } }
     }
 }

@@ -26,30 +26,19 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         public Guid Id { get { return new Guid("1C9B5F3A-7E2D-4A86-B054-3D8F6A2C1E97"); } }
         public override string ToString() { return "TIF - Tagged Image File Format"; }
         public DataType DataType { get { return DataType.Image; } }
-        public string DefaultExtension
-        {
-            get
-            {
-                return ".TIF";
-            }
-        }
+        public string DefaultExtension { get { return ".TIF"; } }
         public bool IsCustomizable { get { return false; } }
 
         /// <summary>
-        /// Load the exporter's settings from the storage: a version int of 0, read failures ignored.
+        /// Load the exporter's settings: a version int of 0; a bad or empty stream still loads.
         /// </summary>
-        /// <param name="input"></param>
         public void DeserializeSettings(Stream input)
         {
             using (var reader = new Deserializer(input))
             {
                 try
                 {
-                    var version = reader.ReadInt32();
-                    if (version != 0)
-                    {
-                        throw new Exception(StringId + ": Deserialization: Unexpected version.");
-                    }
+                    reader.ReadInt32();
                 }
                 catch (Exception)
                 {
@@ -58,9 +47,8 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         }
 
         /// <summary>
-        /// save up the exporter's setting to persistent storage
+        /// Save the exporter's settings: version 0.
         /// </summary>
-        /// <param name="output">output stream to write the settings to.</param>
         public void SerializeSettings(Stream output)
         {
             using (var writer = new Serializer(output))
@@ -77,9 +65,8 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         }
 
         /// <summary>
-        /// Initialize the exporter for a batch.
+        /// Initialize the exporter for a batch at the image level given (0 batch, 1 document, 2 page).
         /// </summary>
-        /// <param name="imageFileLevel">The image output level.</param>
         public void StartBatch(IBatch batch, IList<IExporter> exporters, IDictionary<string, string> releaseData, IApplication licenseData, DateTime exportStart, int imageFileLevel)
         {
             m_ImageFileLevel = imageFileLevel;
@@ -89,9 +76,6 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         /// <summary>
         /// Export a document: its pages are TIFF files already.
         /// </summary>
-        /// <param name="document">The current Document instance.</param>
-        /// <param name="documentExportTime">The start time of the current document.</param>
-        /// <param name="indexFields">The index fields for the current document.</param>
         /// <returns>The exported file info (nothing at batch level).</returns>
         public DocumentInfo Document(IDocument document, DateTime documentExportTime, IDictionary<string, string> indexFields)
         {
@@ -128,8 +112,6 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         /// <summary>
         /// At batch level, writes the kept pages as the batch's one part.
         /// </summary>
-        /// <param name="result">The batch release result.</param>
-        /// <returns>The summary of the export for the batch.</returns>
         public DocumentInfo EndBatch(ReleaseResult result)
         {
             var documentInfo = new DocumentInfo();

@@ -33,8 +33,8 @@ namespace CB_Folder.CB_Exporter.Image.PDF
 
             m_Flavour = new List<Flavour>();
 
-            // Under version "3.1" the image-only flavours are not offered and the found exporters
-            // get no tag suffix.
+            // As in SetupStdDialog: the image-only flavours (not under version "3.1"), then the
+            // host's PDF and PDF/A exporters.
             bool notExpress = ("3.1" != Utilities.ExpressVer());
             string tag = "";
             m_PdfA = new ExporterImageImageOnlyPdfA();
@@ -45,7 +45,6 @@ namespace CB_Folder.CB_Exporter.Image.PDF
                 m_Flavour.Add(new Flavour("PDF/A (Image Only)", m_PdfA, job, releaseData));
             }
 
-            // find the existing DorreNia PDF and PDF/A exporters
             Guid[] exporterIds = { new Guid("{2b1f36cb-d295-45c4-85cb-11d743dfdbe4}"), new Guid("{b8ed3080-72c5-4f2b-976d-3629dd70cd48}") };
             string pdfLabel = "PDF";
             foreach (Guid id in exporterIds)
@@ -160,78 +159,77 @@ namespace CB_Folder.CB_Exporter.Image.PDF
 
         private void InitializeComponent()
         {
-            this.lstFlavour = Combo("lstFlavour", new object[0], 110, 12, 300);
-            this.lstFlavour.SelectedIndexChanged += new EventHandler(this.lstFlavour_SelectedIndexChanged);
-            this.btnFileType = new SimpleButton { Name = "btnFileType", Text = "Set&up...", Location = new Point(420, 11), Size = new Size(75, 23) };
-            this.btnFileType.Click += new EventHandler(this.btnFileType_Click);
-            this.chkPdfA = new CheckEdit { Name = "chkPdfA", Text = "PDF/A compliant", Location = new Point(510, 12), AutoSize = true };
+            lstFlavour = Combo("lstFlavour", new object[0], 110, 12, 300);
+            lstFlavour.SelectedIndexChanged += new EventHandler(lstFlavour_SelectedIndexChanged);
+            btnFileType = new SimpleButton { Name = "btnFileType", Text = "Set&up...", Location = new Point(420, 11), Size = new Size(75, 23) };
+            btnFileType.Click += new EventHandler(btnFileType_Click);
+            chkPdfA = new CheckEdit { Name = "chkPdfA", Text = "PDF/A compliant", Location = new Point(510, 12), AutoSize = true };
 
-            this.txtTitle = new TextEdit { Name = "txtTitle", Location = new Point(110, 44), Size = new Size(300, 20) };
-            this.txtAuthor = new TextEdit { Name = "txtAuthor", Location = new Point(110, 70), Size = new Size(300, 20) };
-            this.txtSubject = new TextEdit { Name = "txtSubject", Location = new Point(110, 96), Size = new Size(300, 20) };
-            this.txtKeywords = new TextEdit { Name = "txtKeywords", Location = new Point(110, 122), Size = new Size(300, 20) };
-            this.txtBookmarks = new TextEdit { Name = "txtBookmarks", Location = new Point(110, 148), Size = new Size(300, 20) };
+            txtTitle = new TextEdit { Name = "txtTitle", Location = new Point(110, 44), Size = new Size(300, 20) };
+            txtAuthor = new TextEdit { Name = "txtAuthor", Location = new Point(110, 70), Size = new Size(300, 20) };
+            txtSubject = new TextEdit { Name = "txtSubject", Location = new Point(110, 96), Size = new Size(300, 20) };
+            txtKeywords = new TextEdit { Name = "txtKeywords", Location = new Point(110, 122), Size = new Size(300, 20) };
+            txtBookmarks = new TextEdit { Name = "txtBookmarks", Location = new Point(110, 148), Size = new Size(300, 20) };
 
-            this.chkSplitFile = new CheckEdit { Name = "chkSplitFile", Text = "Split file; maximum size (KB):", Location = new Point(12, 180), AutoSize = true };
-            this.spnMaximumFileSize = new SpinEdit { Name = "spnMaximumFileSize", Location = new Point(230, 180), Size = new Size(80, 20), Minimum = 1, Maximum = int.MaxValue };
-            this.txtPartName = new TextEdit { Name = "txtPartName", Location = new Point(110, 206), Size = new Size(200, 20) };
-            this.chkClearPartName = new CheckEdit { Name = "chkClearPartName", Text = "No part name for one part", Location = new Point(320, 206), AutoSize = true };
-            this.chkUseCustomProperties = new CheckEdit { Name = "chkUseCustomProperties", Text = "Custom properties (Name=Value):", Location = new Point(12, 236), AutoSize = true };
-            this.txtCustomProperties = new MemoEdit { Name = "txtCustomProperties", Location = new Point(12, 260), Size = new Size(398, 70) };
+            chkSplitFile = new CheckEdit { Name = "chkSplitFile", Text = "Split file; maximum size (KB):", Location = new Point(12, 180), AutoSize = true };
+            spnMaximumFileSize = new SpinEdit { Name = "spnMaximumFileSize", Location = new Point(230, 180), Size = new Size(80, 20), Minimum = 1, Maximum = int.MaxValue };
+            txtPartName = new TextEdit { Name = "txtPartName", Location = new Point(110, 206), Size = new Size(200, 20) };
+            chkClearPartName = new CheckEdit { Name = "chkClearPartName", Text = "No part name for one part", Location = new Point(320, 206), AutoSize = true };
+            chkUseCustomProperties = new CheckEdit { Name = "chkUseCustomProperties", Text = "Custom properties (Name=Value):", Location = new Point(12, 236), AutoSize = true };
+            txtCustomProperties = new MemoEdit { Name = "txtCustomProperties", Location = new Point(12, 260), Size = new Size(398, 70) };
 
-            this.txtUserPassword = new TextEdit { Name = "txtUserPassword", Location = new Point(110, 342), Size = new Size(140, 20), UseSystemPasswordChar = true };
-            this.txtOwnerPassword = new TextEdit { Name = "txtOwnerPassword", Location = new Point(360, 342), Size = new Size(140, 20), UseSystemPasswordChar = true };
+            txtUserPassword = new TextEdit { Name = "txtUserPassword", Location = new Point(110, 342), Size = new Size(140, 20), UseSystemPasswordChar = true };
+            txtOwnerPassword = new TextEdit { Name = "txtOwnerPassword", Location = new Point(360, 342), Size = new Size(140, 20), UseSystemPasswordChar = true };
             int position = 0;
             foreach (PdfSettings.Permissions permission in Enum.GetValues(typeof(PdfSettings.Permissions)))
             {
                 if (PdfSettings.Permissions.None != permission && PdfSettings.Permissions.All != permission)
                 {
-                    this.m_Permissions.Add(new CheckEdit { Name = "chk" + permission, Text = permission.ToString(), Tag = permission, Location = new Point(12 + 150 * (position % 4), 370 + 24 * (position / 4)), AutoSize = true });
+                    m_Permissions.Add(new CheckEdit { Name = "chk" + permission, Text = permission.ToString(), Tag = permission, Location = new Point(12 + 150 * (position % 4), 370 + 24 * (position / 4)), AutoSize = true });
                     position++;
                 }
             }
 
-            this.chkFullScreen = new CheckEdit { Name = "chkFullScreen", Text = "Full screen", Location = new Point(430, 44), AutoSize = true };
-            this.chkResizeToPage = new CheckEdit { Name = "chkResizeToPage", Text = "Resize window to page", Location = new Point(430, 68), AutoSize = true };
-            this.chkCenter = new CheckEdit { Name = "chkCenter", Text = "Center window", Location = new Point(430, 92), AutoSize = true };
-            this.chkShowTitle = new CheckEdit { Name = "chkShowTitle", Text = "Show title", Location = new Point(430, 116), AutoSize = true };
-            this.chkShowMenuBar = new CheckEdit { Name = "chkShowMenuBar", Text = "Show menu bar", Location = new Point(430, 140), AutoSize = true };
-            this.chkShowToolBars = new CheckEdit { Name = "chkShowToolBars", Text = "Show tool bars", Location = new Point(430, 164), AutoSize = true };
-            this.chkShowWindowControls = new CheckEdit { Name = "chkShowWindowControls", Text = "Show window controls", Location = new Point(430, 188), AutoSize = true };
-            this.lstNavigate = Combo("lstNavigate", Enum.GetValues(typeof(PdfSettings.Navigation)), 510, 214, 120);
-            this.lstLayout = Combo("lstLayout", Enum.GetValues(typeof(PdfSettings.PageLayout)), 510, 240, 120);
-            this.spnStartPage = new SpinEdit { Name = "spnStartPage", Location = new Point(510, 266), Size = new Size(120, 20), Minimum = 1, Maximum = int.MaxValue };
-            this.lstMagnify = Combo("lstMagnify", Enum.GetValues(typeof(PdfSettings.Magnification)), 510, 292, 120);
+            chkFullScreen = new CheckEdit { Name = "chkFullScreen", Text = "Full screen", Location = new Point(430, 44), AutoSize = true };
+            chkResizeToPage = new CheckEdit { Name = "chkResizeToPage", Text = "Resize window to page", Location = new Point(430, 68), AutoSize = true };
+            chkCenter = new CheckEdit { Name = "chkCenter", Text = "Center window", Location = new Point(430, 92), AutoSize = true };
+            chkShowTitle = new CheckEdit { Name = "chkShowTitle", Text = "Show title", Location = new Point(430, 116), AutoSize = true };
+            chkShowMenuBar = new CheckEdit { Name = "chkShowMenuBar", Text = "Show menu bar", Location = new Point(430, 140), AutoSize = true };
+            chkShowToolBars = new CheckEdit { Name = "chkShowToolBars", Text = "Show tool bars", Location = new Point(430, 164), AutoSize = true };
+            chkShowWindowControls = new CheckEdit { Name = "chkShowWindowControls", Text = "Show window controls", Location = new Point(430, 188), AutoSize = true };
+            lstNavigate = Combo("lstNavigate", Enum.GetValues(typeof(PdfSettings.Navigation)), 510, 214, 120);
+            lstLayout = Combo("lstLayout", Enum.GetValues(typeof(PdfSettings.PageLayout)), 510, 240, 120);
+            spnStartPage = new SpinEdit { Name = "spnStartPage", Location = new Point(510, 266), Size = new Size(120, 20), Minimum = 1, Maximum = int.MaxValue };
+            lstMagnify = Combo("lstMagnify", Enum.GetValues(typeof(PdfSettings.Magnification)), 510, 292, 120);
 
-            this.btnOK = new SimpleButton { Name = "btnOK", Text = "OK", Location = new Point(474, 430), Size = new Size(75, 23) };
-            this.btnOK.Click += new EventHandler(this.btnOK_Click);
-            this.btnCancel = new SimpleButton { Name = "btnCancel", Text = "Cancel", Location = new Point(555, 430), Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
+            btnOK = new SimpleButton { Name = "btnOK", Text = "OK", Location = new Point(474, 430), Size = new Size(75, 23) };
+            btnOK.Click += new EventHandler(btnOK_Click);
+            btnCancel = new SimpleButton { Name = "btnCancel", Text = "Cancel", Location = new Point(555, 430), Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
 
-            this.Controls.AddRange(new Control[] {
-                Caption("Format:", 12, 12), this.lstFlavour, this.btnFileType, this.chkPdfA,
-                Caption("Title:", 12, 44), this.txtTitle, Caption("Author:", 12, 70), this.txtAuthor,
-                Caption("Subject:", 12, 96), this.txtSubject, Caption("Keywords:", 12, 122), this.txtKeywords,
-                Caption("Bookmarks:", 12, 148), this.txtBookmarks,
-                this.chkSplitFile, this.spnMaximumFileSize, Caption("Part name:", 12, 206), this.txtPartName, this.chkClearPartName,
-                this.chkUseCustomProperties, this.txtCustomProperties,
-                Caption("User password:", 12, 342), this.txtUserPassword, Caption("Owner password:", 262, 342), this.txtOwnerPassword,
-                this.chkFullScreen, this.chkResizeToPage, this.chkCenter, this.chkShowTitle, this.chkShowMenuBar, this.chkShowToolBars, this.chkShowWindowControls,
-                Caption("Navigation:", 430, 214), this.lstNavigate, Caption("Layout:", 430, 240), this.lstLayout,
-                Caption("Start page:", 430, 266), this.spnStartPage, Caption("Magnification:", 430, 292), this.lstMagnify,
-                this.btnOK, this.btnCancel });
-            this.Controls.AddRange(this.m_Permissions.ToArray());
+            Controls.AddRange(new Control[] {
+                Caption("Format:", 12, 12), lstFlavour, btnFileType, chkPdfA,
+                Caption("Title:", 12, 44), txtTitle, Caption("Author:", 12, 70), txtAuthor,
+                Caption("Subject:", 12, 96), txtSubject, Caption("Keywords:", 12, 122), txtKeywords,
+                Caption("Bookmarks:", 12, 148), txtBookmarks,
+                chkSplitFile, spnMaximumFileSize, Caption("Part name:", 12, 206), txtPartName, chkClearPartName,
+                chkUseCustomProperties, txtCustomProperties,
+                Caption("User password:", 12, 342), txtUserPassword, Caption("Owner password:", 262, 342), txtOwnerPassword,
+                chkFullScreen, chkResizeToPage, chkCenter, chkShowTitle, chkShowMenuBar, chkShowToolBars, chkShowWindowControls,
+                Caption("Navigation:", 430, 214), lstNavigate, Caption("Layout:", 430, 240), lstLayout,
+                Caption("Start page:", 430, 266), spnStartPage, Caption("Magnification:", 430, 292), lstMagnify,
+                btnOK, btnCancel });
+            Controls.AddRange(m_Permissions.ToArray());
 
-            this.AcceptButton = this.btnOK;
-            this.CancelButton = this.btnCancel;
-            this.ClientSize = new Size(642, 465);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.IconOptions.ShowIcon = false;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "SetupDialog";
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "PDF Setup";
+            AcceptButton = btnOK;
+            CancelButton = btnCancel;
+            ClientSize = new Size(642, 465);
+            IconOptions.ShowIcon = false;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            Name = "SetupDialog";
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Text = "PDF Setup";
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using CB_Folder.CB_Exporter;
 using CB_Folder.CB_Exporter.Image.JPG;
+using CB_Folder.CB_Exporter.Image.PDF;
 using CB_Folder.CB_Exporter.Index.Batch.Custom;
 using CB_Folder.CB_Exporter.Index.Batch.XML;
 using CB_Folder.CB_Exporter.Index.Document.Custom;
@@ -98,12 +99,19 @@ namespace CB_Folder_Ext.Tests
         [InlineData(false)]
         public void TypeSetupRunsOnWorkingCopy(bool ok)
         {
-            Guid custom = new ExporterIndexBatchCustom().Id;
+            Guid custom = new ExporterIndexBatchCustom().Id, std = new ExporterImagePdfStd().Id;
             bool jpgSetup = true, customSetup = false;
             TestHost.WhenShown(form =>
             {
                 Select(form, "lstImageFileType", new ExporterImageJpg().Id);
                 jpgSetup = TestHost.Find<Button>(form, "btnImageFileSetup").Enabled;
+                Select(form, "lstImageFileType", std);
+                TestHost.WhenShown(pdf =>
+                {
+                    TestHost.Find<ComboBox>(pdf, "lstFlavour").SelectedIndex = 1;
+                    pdf.AcceptButton.PerformClick();
+                });
+                Click(form, "btnImageFileSetup");
                 Select(form, "lstBatchIndexType", custom);
                 customSetup = TestHost.Find<Button>(form, "btnBatchIndexSetup").Enabled;
                 TestHost.WhenShown(input => input.AcceptButton.PerformClick());
@@ -115,6 +123,8 @@ namespace CB_Folder_Ext.Tests
             Assert.False(jpgSetup);
             Assert.True(customSetup);
             Assert.Equal(ok, result.ExporterSettings.ContainsKey(custom));
+            Assert.Equal(ok ? new ExporterImageImageOnlyPdfA().Id : Guid.Empty,
+                ok ? SettingsStd.Deserialize(new MemoryStream(result.ExporterSettings[std])).Flavour : Guid.Empty);
         }
 
         [Fact]

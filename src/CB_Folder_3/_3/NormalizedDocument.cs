@@ -8,15 +8,33 @@ namespace CB_Folder_3._3
     /// Forwards a document; each page, once and when first asked for, is converted by the host's
     /// file type converter into a temp TIFF file.
     /// </summary>
-    internal class NormalizedDocument : IDocument
+    internal class NormalizedDocument : ConvertedDocument
     {
         private readonly IPageOutputConverter m_Converter;
+
+        internal NormalizedDocument(IPageOutputConverter converter, IDocument document)
+            : base(document)
+        {
+            m_Converter = converter;
+        }
+
+        protected override void Convert(IPage page, string fileName)
+        {
+            m_Converter.Convert(page, fileName);
+        }
+    }
+
+    /// <summary>
+    /// Forwards a document; each page, once and when first asked for, is converted into a temp
+    /// TIFF file.
+    /// </summary>
+    internal abstract class ConvertedDocument : IDocument
+    {
         private readonly IDocument m_Document;
         private readonly IPage[] m_Pages;
 
-        internal NormalizedDocument(IPageOutputConverter converter, IDocument document)
+        protected ConvertedDocument(IDocument document)
         {
-            m_Converter = converter;
             m_Document = document;
             m_Pages = new IPage[document.PageCount];
         }
@@ -31,7 +49,7 @@ namespace CB_Folder_3._3
             {
                 IPage page = m_Document.GetPage(pageNumber);
                 string fileName = TempDirectory.NewShortFileName(".TIF");
-                m_Converter.Convert(page, fileName);
+                Convert(page, fileName);
                 m_Pages[pageNumber - 1] = new ConvertedPage(page, fileName);
             }
             return m_Pages[pageNumber - 1];
@@ -42,6 +60,11 @@ namespace CB_Folder_3._3
         public string GetIndexDataLabel(int i) { return m_Document.GetIndexDataLabel(i); }
 
         public string GetIndexDataValue(int i) { return m_Document.GetIndexDataValue(i); }
+
+        /// <summary>
+        /// Writes the page's image into fileName.
+        /// </summary>
+        protected abstract void Convert(IPage page, string fileName);
     }
 
     /// <summary>

@@ -9,38 +9,17 @@ namespace CB_Folder_3._3
     /// Forwards a document; each page, once and when first asked for, is a copy of the page image
     /// with a demo stamp on it. A bi-level TIFF page stays bi-level.
     /// </summary>
-    internal class StampedDocument : IDocument
+    internal class StampedDocument : ConvertedDocument
     {
-        private readonly IDocument m_Document;
-        private readonly IPage[] m_Pages;
-
         internal StampedDocument(IDocument document)
+            : base(document)
         {
-            m_Document = document;
-            m_Pages = new IPage[document.PageCount];
         }
 
-        public int Number { get { return m_Document.Number; } }
-
-        public int PageCount { get { return m_Document.PageCount; } }
-
-        public IPage GetPage(int pageNumber)
+        protected override void Convert(IPage page, string fileName)
         {
-            if (null == m_Pages[pageNumber - 1])
-            {
-                IPage page = m_Document.GetPage(pageNumber);
-                string fileName = TempDirectory.NewShortFileName(".TIF");
-                Stamp(page.OutputFileName, fileName);
-                m_Pages[pageNumber - 1] = new ConvertedPage(page, fileName);
-            }
-            return m_Pages[pageNumber - 1];
+            Stamp(page.OutputFileName, fileName);
         }
-
-        public int IndexDataCount { get { return m_Document.IndexDataCount; } }
-
-        public string GetIndexDataLabel(int i) { return m_Document.GetIndexDataLabel(i); }
-
-        public string GetIndexDataValue(int i) { return m_Document.GetIndexDataValue(i); }
 
         /// <summary>
         /// Writes a copy of the image with "DEMO" across its middle, as a TIFF file.

@@ -23,7 +23,7 @@ namespace CB_Folder.CB_Exporter.Index
             {
                 try
                 {
-                    return IndexFormat.ReadVersion(input) ? reader.ReadString() : DefaultTemplate;
+                    return 0 == reader.ReadInt32() ? reader.ReadString() : DefaultTemplate;
                 }
                 catch (Exception)
                 {

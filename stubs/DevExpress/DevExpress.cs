@@ -84,8 +84,6 @@ namespace DevExpress.XtraEditors
 
     public class SpinEdit : NumericUpDown { }
 
-    public class GroupControl : GroupBox { }
-
     public class ComboBoxEdit : ComboBox
     {
         public class RepositoryItemComboBox : ISupportInitialize

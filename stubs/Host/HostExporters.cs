@@ -121,7 +121,7 @@ namespace Host
                     {
                         image.Save(png, ImageFormat.Png);
                         PdfPage pdfPage = document.AddPage();
-                        XRect box = new XRect(0, 0, image.Width * 72 / image.HorizontalResolution, image.Height * 72 / image.VerticalResolution);
+                        XRect box = new XRect(0, 0, image.Width * 72 / (0 < image.HorizontalResolution ? image.HorizontalResolution : 96), image.Height * 72 / (0 < image.VerticalResolution ? image.VerticalResolution : 96));
                         pdfPage.Width = box.Width;
                         pdfPage.Height = box.Height;
                         using (XGraphics graphics = XGraphics.FromPdfPage(pdfPage))

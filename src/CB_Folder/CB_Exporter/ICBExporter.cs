@@ -12,7 +12,6 @@ namespace CB_Folder.CB_Exporter
     /// </summary>
     internal interface ICBExporter
     {
-        string StringId { get; }
         Guid Id { get; }
         string DefaultExtension { get; }
         bool IsCustomizable { get; }

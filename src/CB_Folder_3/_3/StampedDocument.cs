@@ -30,7 +30,7 @@ namespace CB_Folder_3._3
             using (Bitmap bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb))
             {
                 bool biLevel = ImageFormat.Tiff.Equals(image.RawFormat) && GALRANIA.Common.ColorMode.BiLevel == new Tiff(inputFileName).ColorMode;
-                bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+                if (0 < image.HorizontalResolution && 0 < image.VerticalResolution) bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 using (Font font = new Font(FontFamily.GenericSansSerif, image.Width / 5, FontStyle.Bold, GraphicsUnit.Pixel))
                 using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })

@@ -9,10 +9,7 @@ namespace GALRANIA.Common
     public enum ColorMode
     {
         BiLevel,
-        Gray,
-        Palette,
-        Rgb,
-        Cmyk
+        Other
     }
 
     /// <summary>
@@ -42,22 +39,8 @@ namespace GALRANIA.Common
             using (LibTiff tiff = LibTiff.Open(fileName, "r"))
             {
                 int bits = tiff.GetFieldDefaulted(TiffTag.BITSPERSAMPLE)[0].ToInt();
-                switch ((Photometric)tiff.GetField(TiffTag.PHOTOMETRIC)[0].ToInt())
-                {
-                    case Photometric.MINISWHITE:
-                    case Photometric.MINISBLACK:
-                        m_ColorMode = 1 == bits ? ColorMode.BiLevel : ColorMode.Gray;
-                        break;
-                    case Photometric.PALETTE:
-                        m_ColorMode = ColorMode.Palette;
-                        break;
-                    case Photometric.SEPARATED:
-                        m_ColorMode = ColorMode.Cmyk;
-                        break;
-                    default:
-                        m_ColorMode = ColorMode.Rgb;
-                        break;
-                }
+                Photometric photometric = (Photometric)tiff.GetField(TiffTag.PHOTOMETRIC)[0].ToInt();
+                m_ColorMode = 1 == bits && (Photometric.MINISWHITE == photometric || Photometric.MINISBLACK == photometric) ? ColorMode.BiLevel : ColorMode.Other;
             }
         }
 

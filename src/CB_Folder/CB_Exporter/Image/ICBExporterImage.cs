@@ -14,7 +14,6 @@ namespace CB_Folder.CB_Exporter.Image
     /// </summary>
     internal interface ICBExporterImage : ICBExporter
     {
-        DataType DataType { get; }
         void StartBatch(IBatch batch, IList<IExporter> exporters, IDictionary<string, string> releaseData, IApplication licenseData, DateTime exportStart, int imageFileLevel);
         DocumentInfo Document(IDocument document, DateTime documentExportTime, IDictionary<string, string> indexFields);
         DocumentInfo EndBatch(ReleaseResult result);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Runtime.InteropServices;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
@@ -47,25 +46,14 @@ namespace GALRANIA.Common.PdfLib
 
         /// <summary>
         /// Adds one page showing the image file (a one-page TIFF), sized by its resolution. PDFsharp
-        /// does not read TIFF: a bi-level page goes in as a 1-bit PNG, any other as a JPEG.
+        /// does not read TIFF: the page goes in as a JPEG.
         /// </summary>
         public void AddImage(string fileName)
         {
-            bool biLevel = ColorMode.BiLevel == new Tiff(fileName).ColorMode;
             using (Bitmap image = new Bitmap(fileName))
             using (MemoryStream stream = new MemoryStream())
             {
-                if (biLevel)
-                {
-                    using (Bitmap bits = BiLevel(image))
-                    {
-                        bits.Save(stream, ImageFormat.Png);
-                    }
-                }
-                else
-                {
-                    image.Save(stream, ImageFormat.Jpeg);
-                }
+                image.Save(stream, ImageFormat.Jpeg);
                 stream.Position = 0;
 
                 // A TIFF without resolution reads as 0 under Mono, as 96 dpi under Windows.
@@ -212,37 +200,6 @@ namespace GALRANIA.Common.PdfLib
                 security.PermitAssembleDocument = 0 != (settings.Allowed & PdfSettings.Permissions.Assemble);
                 security.PermitFullQualityPrint = 0 != (settings.Allowed & PdfSettings.Permissions.PrintHighQuality);
             }
-        }
-
-        /// <summary>
-        /// A 1-bit copy of the image (PDFsharp keeps a 1-bit PNG 1-bit); libgdiplus reads a
-        /// bi-level TIFF as 24-bit and cannot convert it itself.
-        /// </summary>
-        private static Bitmap BiLevel(Bitmap image)
-        {
-            Rectangle rectangle = new Rectangle(0, 0, image.Width, image.Height);
-            Bitmap bits = new Bitmap(image.Width, image.Height, PixelFormat.Format1bppIndexed);
-            BitmapData source = image.LockBits(rectangle, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
-            BitmapData target = bits.LockBits(rectangle, ImageLockMode.WriteOnly, PixelFormat.Format1bppIndexed);
-            byte[] line = new byte[source.Stride];
-            byte[] row = new byte[target.Stride];
-            for (int y = 0; y < image.Height; y++)
-            {
-                Marshal.Copy(source.Scan0 + y * source.Stride, line, 0, line.Length);
-                Array.Clear(row, 0, row.Length);
-                for (int x = 0; x < image.Width; x++)
-                {
-                    // Palette entry 1 is white
-                    if (128 <= line[3 * x])
-                    {
-                        row[x >> 3] |= (byte)(0x80 >> (x & 7));
-                    }
-                }
-                Marshal.Copy(row, 0, target.Scan0 + y * target.Stride, row.Length);
-            }
-            image.UnlockBits(source);
-            bits.UnlockBits(target);
-            return bits;
         }
     }
 }

@@ -29,10 +29,8 @@ namespace CB_Folder.CB_Exporter.Image.PDF
         private List<KeyValuePair<string, int>> m_Bookmarks;
 
         #region ICBExporterImage members
-        public virtual string StringId { get { return "ImagePDF"; } }
         public virtual Guid Id { get { return new Guid("C54A0141-B5B4-4b8f-A31B-3885473ABD94"); } }
         public override string ToString() { return "PDF - Portable Document Format"; }
-        public DataType DataType { get { return DataType.Image; } }
         public string DefaultExtension { get { return ".PDF"; } }
         public bool IsCustomizable { get { return true; } }
 

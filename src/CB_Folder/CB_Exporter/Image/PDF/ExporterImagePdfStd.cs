@@ -13,7 +13,6 @@ namespace CB_Folder.CB_Exporter.Image.PDF
     /// </summary>
     internal class ExporterImagePdfStd : ExporterImagePdf
     {
-        public override string StringId { get { return "ImagePDFStd"; } }
         public override Guid Id { get { return new Guid("8E4D2A61-0C7B-4F35-9B18-6A3C5E7D9F20"); } }
         public override string ToString() { return "PDF - Portable Document Format (Standard)"; }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using CB_Folder.CB_Exporter.Index;
 using GALRANIA.Common;
 using static CB_Folder_3._3.FolderSettings;
 using Kofax.Eclipse.Base;
@@ -22,10 +23,8 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         private List<string> m_BatchPages;
 
         #region ICBExporterImage members
-        public string StringId { get { return "ImageTIF"; } }
         public Guid Id { get { return new Guid("1C9B5F3A-7E2D-4A86-B054-3D8F6A2C1E97"); } }
         public override string ToString() { return "TIF - Tagged Image File Format"; }
-        public DataType DataType { get { return DataType.Image; } }
         public string DefaultExtension { get { return ".TIF"; } }
         public bool IsCustomizable { get { return false; } }
 
@@ -34,16 +33,7 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         /// </summary>
         public void DeserializeSettings(Stream input)
         {
-            using (var reader = new Deserializer(input))
-            {
-                try
-                {
-                    reader.ReadInt32();
-                }
-                catch (Exception)
-                {
-                }
-            }
+            IndexFormat.ReadVersion(input);
         }
 
         /// <summary>
@@ -51,10 +41,7 @@ namespace CB_Folder.CB_Exporter.Image.TIF
         /// </summary>
         public void SerializeSettings(Stream output)
         {
-            using (var writer = new Serializer(output))
-            {
-                writer.Write(0);
-            }
+            IndexFormat.WriteVersion(output);
         }
 
         /// <summary>

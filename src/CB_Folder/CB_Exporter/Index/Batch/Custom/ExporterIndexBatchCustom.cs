@@ -18,7 +18,6 @@ namespace CB_Folder.CB_Exporter.Index.Batch.Custom
         private string m_ExportFolder;
         private string m_FileName;
 
-        public string StringId { get { return "IndexBatchCustom"; } }
         public Guid Id { get { return new Guid("5D3F8B27-C61A-4A09-9E74-1B2C6D8E0F53"); } }
         public override string ToString() { return "Custom"; }
         public string DefaultExtension { get { return ".TXT"; } }

@@ -14,7 +14,6 @@ namespace CB_Folder.CB_Exporter.Index.Batch.TXT
     {
         private string m_FileName;
 
-        public string StringId { get { return "IndexBatchTXT"; } }
         public Guid Id { get { return new Guid("9F61814D-478A-4594-847B-791632769F9E"); } }
         public override string ToString() { return "TXT - Text file"; }
         public string DefaultExtension { get { return ".TXT"; } }

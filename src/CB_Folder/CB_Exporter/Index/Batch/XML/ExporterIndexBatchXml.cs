@@ -18,7 +18,6 @@ namespace CB_Folder.CB_Exporter.Index.Batch.XML
         /// </summary>
         private XmlWriter m_Writer;
 
-        public string StringId { get { return "IndexBatchXML"; } }
         public Guid Id { get { return new Guid("2A7E4C90-5B1D-4E38-8F62-C0D9B3A5E416"); } }
         public override string ToString() { return "XML - Extensible Markup Language"; }
         public string DefaultExtension { get { return ".XML"; } }

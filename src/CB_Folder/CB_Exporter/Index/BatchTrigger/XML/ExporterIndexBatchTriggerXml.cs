@@ -17,7 +17,6 @@ namespace CB_Folder.CB_Exporter.Index.BatchTrigger.XML
         private DateTime m_ExportStart;
         private string m_FileName;
 
-        public string StringId { get { return "IndexBatchTriggerXML"; } }
         public Guid Id { get { return new Guid("627137CD-E21B-497b-8A12-5A86FFC2AAAA"); } }
         public override string ToString() { return "XML - Extensible Markup Language"; }
         public string DefaultExtension { get { return ".XML"; } }

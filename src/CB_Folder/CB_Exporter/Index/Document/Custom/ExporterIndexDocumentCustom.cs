@@ -17,7 +17,6 @@ namespace CB_Folder.CB_Exporter.Index.Document.Custom
         private DateTime m_ExportStart;
         private string m_ExportFolder;
 
-        public string StringId { get { return "IndexDocumentCustom"; } }
         public Guid Id { get { return new Guid("E4A82C15-9D3B-4F60-8B27-5C1A0E6D3F78"); } }
         public override string ToString() { return "Custom"; }
         public string DefaultExtension { get { return ".TXT"; } }

@@ -12,7 +12,6 @@ namespace CB_Folder.CB_Exporter.Index.Document.TXT
     /// </summary>
     internal class ExporterIndexDocumentTxt : ICBExporterIndexDocument
     {
-        public string StringId { get { return "IndexDocumentTXT"; } }
         public Guid Id { get { return new Guid("755D19D0-6A10-4205-9EB8-87AB0006B0DB"); } }
         public override string ToString() { return "TXT - Text file"; }
         public string DefaultExtension { get { return ".TXT"; } }

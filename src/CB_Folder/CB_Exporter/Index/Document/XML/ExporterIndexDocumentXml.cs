@@ -13,7 +13,6 @@ namespace CB_Folder.CB_Exporter.Index.Document.XML
     /// </summary>
     internal class ExporterIndexDocumentXml : ICBExporterIndexDocument
     {
-        public string StringId { get { return "IndexDocumentXML"; } }
         public Guid Id { get { return new Guid("9B1E6D34-2F8A-4C57-A0D3-7E5F1C2B8A69"); } }
         public override string ToString() { return "XML - Extensible Markup Language"; }
         public string DefaultExtension { get { return ".XML"; } }

@@ -21,7 +21,6 @@ namespace CB_Folder.CB_Exporter.Index.Text.TXT
         /// </summary>
         private IPageOutputConverter m_Ocr;
 
-        public string StringId { get { return "TextTXT"; } }
         public Guid Id { get { return new Guid("8910D305-8B5F-49b4-9817-B93A6F1305DE"); } }
         public override string ToString() { return "TXT - Text file"; }
         public string DefaultExtension { get { return ".TXT"; } }

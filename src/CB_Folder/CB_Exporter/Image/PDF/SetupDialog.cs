@@ -16,7 +16,6 @@ namespace CB_Folder.CB_Exporter.Image.PDF
     public class SetupDialog : XtraForm
     {
         private readonly List<Flavour> m_Flavour;
-        private readonly ExporterImageImageOnlyPdfA m_PdfA;
         private readonly List<CheckEdit> m_Permissions = new List<CheckEdit>();
 
         private ComboBoxEdit lstFlavour, lstNavigate, lstLayout, lstMagnify;
@@ -37,12 +36,11 @@ namespace CB_Folder.CB_Exporter.Image.PDF
             // host's PDF and PDF/A exporters.
             bool notExpress = ("3.1" != Utilities.ExpressVer());
             string tag = "";
-            m_PdfA = new ExporterImageImageOnlyPdfA();
             if (notExpress)
             {
                 tag = " (OCR and Super Compression)";
                 m_Flavour.Add(new Flavour("PDF (Image Only)", new ExporterImageImageOnlyPdf(), job, releaseData));
-                m_Flavour.Add(new Flavour("PDF/A (Image Only)", m_PdfA, job, releaseData));
+                m_Flavour.Add(new Flavour("PDF/A (Image Only)", new ExporterImageImageOnlyPdfA(), job, releaseData));
             }
 
             Guid[] exporterIds = { new Guid("{2b1f36cb-d295-45c4-85cb-11d743dfdbe4}"), new Guid("{b8ed3080-72c5-4f2b-976d-3629dd70cd48}") };

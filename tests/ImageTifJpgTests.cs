@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using CB_Folder.CB_Exporter.Image.JPG;
 using CB_Folder_3._3;
 using Xunit;
 
@@ -68,6 +69,15 @@ namespace CB_Folder_Ext.Tests
             Exception exception = Assert.ThrowsAny<Exception>(() => Export(s_Jpg, FolderSettings.ImageLevel.Document, @"<DocNumber><FileTypeExtension>", 1));
 
             Assert.Equal("Document 1: Unexpected image level", exception.Message);
+        }
+
+        [Fact]
+        public void JpgRefusesToStartWithoutItsConverter()
+        {
+            var exporters = Host.HostExporters.Create().Where(e => e.Id != new Guid("{cd232002-0fa5-4d13-bc79-10722434b54a}")).ToList();
+
+            Exception exception = Assert.Throws<Exception>(() => new ExporterImageJpg().StartBatch(null, exporters, null, null, DateTime.Now, 2));
+            Assert.Equal("Cannot find JPG converter.", exception.Message);
         }
     }
 }

@@ -161,9 +161,11 @@ namespace CB_Folder_Ext.Tests
         [InlineData(false)]
         public void SetupDialogOkWritesEveryFieldCancelNone(bool ok)
         {
-            PdfSettings settings = new PdfSettings();
+            PdfSettings settings = new PdfSettings { Flavour = Guid.Empty };
+            bool flavourSetup = true;
             TestHost.WhenShown(form =>
             {
+                flavourSetup = TestHost.Find<Button>(form, "btnFileType").Enabled;
                 TestHost.Find<ComboBox>(form, "lstFlavour").SelectedIndex = 3;
                 foreach (TextBox text in form.Controls.OfType<TextBox>())
                 {
@@ -188,7 +190,8 @@ namespace CB_Folder_Ext.Tests
                 p.ShowToolBars, p.ShowWindowControls, p.Allowed, string.Join(",", p.CustomProperties), p.MaximumFileSize, p.StartPage, p.Navigate, p.Layout, p.Magnify);
             Assert.Equal(ok ? "b8ed3080-72c5-4f2b-976d-3629dd70cd48 PdfA Title Author Subject Keywords Bookmarks PartName UserPassword OwnerPassword True False True True " +
                 "True True True False False False None a=1,b=2 77 3 ShowThumbnails TwoColumnRight Zoom400"
-                : fields(new PdfSettings()), fields(settings));
+                : fields(new PdfSettings { Flavour = Guid.Empty }), fields(settings));
+            Assert.False(flavourSetup);
         }
     }
 }

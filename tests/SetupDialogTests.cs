@@ -10,6 +10,7 @@ using CB_Folder.CB_Exporter.Index.Batch.XML;
 using CB_Folder.CB_Exporter.Index.Document.Custom;
 using CB_Folder_3._3;
 using GALRANIA.Common;
+using GALRANIA.Common.PdfLib;
 using Xunit;
 
 namespace CB_Folder_Ext.Tests
@@ -100,7 +101,13 @@ namespace CB_Folder_Ext.Tests
         public void TypeSetupRunsOnWorkingCopy(bool ok)
         {
             Guid custom = new ExporterIndexBatchCustom().Id, std = new ExporterImagePdfStd().Id;
-            bool jpgSetup = true, customSetup = false;
+            bool jpgSetup = true, customSetup = false, flavourSetup = true;
+            FolderSettings settings = TestHost.Settings(TestHost.NewFolder());
+            using (MemoryStream output = new MemoryStream())
+            {
+                SettingsStd.Serialize(output, new PdfSettings { Flavour = Guid.Empty });
+                settings.ExporterSettings[std] = output.ToArray();
+            }
             TestHost.WhenShown(form =>
             {
                 Select(form, "lstImageFileType", new ExporterImageJpg().Id);
@@ -108,6 +115,7 @@ namespace CB_Folder_Ext.Tests
                 Select(form, "lstImageFileType", std);
                 TestHost.WhenShown(pdf =>
                 {
+                    flavourSetup = TestHost.Find<Button>(pdf, "btnFileType").Enabled;
                     TestHost.Find<ComboBox>(pdf, "lstFlavour").SelectedIndex = 1;
                     pdf.AcceptButton.PerformClick();
                 });
@@ -118,9 +126,10 @@ namespace CB_Folder_Ext.Tests
                 Click(form, "btnBatchIndexSetup");
                 Click(form, ok ? "btnOK" : "btnCancel");
             });
-            FolderSettings result = TestHost.Setup(TestHost.Settings(TestHost.NewFolder()), TestHost.SampleBatch);
+            FolderSettings result = TestHost.Setup(settings, TestHost.SampleBatch);
 
             Assert.False(jpgSetup);
+            Assert.False(flavourSetup);
             Assert.True(customSetup);
             Assert.Equal(ok, result.ExporterSettings.ContainsKey(custom));
             Assert.Equal(ok ? new ExporterImageImageOnlyPdfA().Id : Guid.Empty,

@@ -16,7 +16,7 @@ namespace CB_Folder.CB_Exporter.Image.JPG
     internal class ExporterImageJpg : ICBExporterImage
     {
         /// <summary>
-        /// Found in StartBatch. It stays null when no matching converter is installed.
+        /// Found in StartBatch, which fails when no matching converter is installed.
         /// </summary>
         private IPageOutputConverter m_JPG;
         private int m_ImageFileLevel;
@@ -116,6 +116,10 @@ namespace CB_Folder.CB_Exporter.Image.JPG
                     m_JPG = exporter as IPageOutputConverter;
                     break;
                 }
+            }
+            if (null == m_JPG)
+            {
+                throw new Exception("Cannot find JPG converter.");
             }
         }
 

@@ -373,6 +373,7 @@ namespace CB_Folder.CB_Exporter.Image.PDF {
                 settings.StartPage = dialog.StartPage;
                 settings.Magnify = dialog.Magnify;
             }
+            dialog.Dispose();
         }
     }
 }

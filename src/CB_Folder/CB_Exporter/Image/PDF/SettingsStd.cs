@@ -75,6 +75,7 @@ namespace CB_Folder.CB_Exporter.Image.PDF {
                 settings.Flavour = dialog.Flavour;
                 settings.Compliance = dialog.Compliance;
             }
+            dialog.Dispose();
         }
     }
 }

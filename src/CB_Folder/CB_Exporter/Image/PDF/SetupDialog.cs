@@ -159,7 +159,7 @@ namespace CB_Folder.CB_Exporter.Image.PDF
         {
             lstFlavour = Combo("lstFlavour", new object[0], 110, 12, 300);
             lstFlavour.SelectedIndexChanged += new EventHandler(lstFlavour_SelectedIndexChanged);
-            btnFileType = new SimpleButton { Name = "btnFileType", Text = "Set&up...", Location = new Point(420, 11), Size = new Size(75, 23) };
+            btnFileType = new SimpleButton { Name = "btnFileType", Text = "Set&up...", Enabled = false, Location = new Point(420, 11), Size = new Size(75, 23) };
             btnFileType.Click += new EventHandler(btnFileType_Click);
             chkPdfA = new CheckEdit { Name = "chkPdfA", Text = "PDF/A compliant", Location = new Point(510, 12), AutoSize = true };
 

@@ -215,6 +215,7 @@ namespace CB_Folder.CB_Exporter.Image.PDF
             // btnFileType
             // 
             this.btnFileType.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
+            this.btnFileType.Enabled = false;
             this.btnFileType.Location = new System.Drawing.Point(297, 12);
             this.btnFileType.Name = "btnFileType";
             this.btnFileType.Size = new System.Drawing.Size(75, 23);

@@ -288,13 +288,13 @@ namespace CB_Folder_3._3
                 // the page count.
                 if (MaxiDocuments < batch.DocumentCount || MaxiPages < GALRANIA.Common.Utilities.BatchPageCount(batch))
                 {
-                    string finalLine = string.Format("You are currently running in demonstration mode, only batches " +
+                    string limitsMessage = string.Format("You are currently running in demonstration mode, only batches " +
                         "containing up to {0} documents or a total of {1} images can be exported.\r\n" +
                         "Please delete some documents or images and try again.", MaxiDocuments, MaxiPages);
                     // The activation hint is added only when an Express id is known.
                     string activationInfo = string.IsNullOrEmpty(ExportConnectorSettings.Instance.ExpressId) ? "" : "\r\n" + 
                         "To switch the selected export connector to production mode, click 'Activate...' in the export setup dialog.";
-                    throw new Exception(expired + finalLine + activationInfo);
+                    throw new Exception(expired + limitsMessage + activationInfo);
                 }
 
                 string batchQuestion = string.Format("Do you want to export batch {0}?", batch.Name);
@@ -303,12 +303,12 @@ namespace CB_Folder_3._3
                 // a demo batch within limits exports silently.
                 if (!string.IsNullOrEmpty(ExportConnectorSettings.Instance.ActivationCode))
                 {
-                    string address = expired +
+                    string message = expired +
                         "You are currently running in demonstration mode, a stamp may be applied to some or all images.\r\n\r\n" +
                         batchQuestion;
                     // Returns only on Yes, so any other answer aborts the batch before any file is
                     // named or written.
-                    if (DialogResult.Yes != SupraMessageBox.Show(DevExpress.LookAndFeel.UserLookAndFeel.Default, address, Name))
+                    if (DialogResult.Yes != SupraMessageBox.Show(DevExpress.LookAndFeel.UserLookAndFeel.Default, message, Name))
                     {
                         throw new Exception("Export cancelled by user.");
                     }
@@ -891,24 +891,24 @@ namespace CB_Folder_3._3
             }
 
             // Global image level
-            FilePartInfo[] doubleArray = documentInfo.Parts;
+            FilePartInfo[] indexParts = documentInfo.Parts;
 
             // At page level only the first page's part is handed to the index writers, so the
             // document is referenced by its first page file.
-            if (m_Settings.ImageFileLevel == FolderSettings.ImageLevel.Page && 0 != doubleArray.Length)
+            if (m_Settings.ImageFileLevel == FolderSettings.ImageLevel.Page && 0 != indexParts.Length)
             {
-                doubleArray = new FilePartInfo[] { documentInfo.Parts[0] };
+                indexParts = new FilePartInfo[] { documentInfo.Parts[0] };
             }
 
             if (null != m_IndexBatch)
             {
-                m_IndexBatch.Document(doc, m_BatchImageFileName, doubleArray, exportTime, inputFileNameExtensionWithPeriod);
+                m_IndexBatch.Document(doc, m_BatchImageFileName, indexParts, exportTime, inputFileNameExtensionWithPeriod);
             }
 
             // Documents without pages get no document index file.
             if (0 < doc.PageCount && null != m_IndexDocument)
             {
-                m_IndexDocument.Document(doc, indexDocumentFileName, doubleArray, exportTime, inputFileNameExtensionWithPeriod);
+                m_IndexDocument.Document(doc, indexDocumentFileName, indexParts, exportTime, inputFileNameExtensionWithPeriod);
             }
 
             if (null != m_Text)
@@ -1013,12 +1013,12 @@ namespace CB_Folder_3._3
         private void SaveImageFile(string partTempFileName, string documentFileName)
         {
             // First, save with a different extension in order to be able to restore the prescribed name after a potential crash
-            string half = documentFileName +
+            string tempFileName = documentFileName +
                 (".tmp" == Path.GetExtension(documentFileName) ? ".temp" : ".tmp");
             // The file is moved under a .tmp name first; a name already ending in .tmp gets .temp
             // instead so the intermediate never equals the target.
-            RetryTrack(half);
-            Retry(Mode.Move, partTempFileName, half);
+            RetryTrack(tempFileName);
+            Retry(Mode.Move, partTempFileName, tempFileName);
 
             // Now the other file is valid completely, move it to the prescribed destination folder
 
@@ -1031,16 +1031,16 @@ namespace CB_Folder_3._3
                 RetryTrack(path);
                 // The backup is copied from the complete intermediate before the final move, so it
                 // never holds a partial file.
-                Retry(Mode.Copy, half, path);
+                Retry(Mode.Copy, tempFileName, path);
             }
 
             RetryTrack(documentFileName);
-            Retry(Mode.Move, half, documentFileName);
+            Retry(Mode.Move, tempFileName, documentFileName);
 
             // Confirms the final move: the intermediate must be gone and the target present.
-            if (File.Exists(half) || !File.Exists(documentFileName))
+            if (File.Exists(tempFileName) || !File.Exists(documentFileName))
             {
-                throw new Exception(string.Format("Unable to remove the temporary extension of file: {0}", half));
+                throw new Exception(string.Format("Unable to remove the temporary extension of file: {0}", tempFileName));
             }
         }
 
@@ -1103,9 +1103,8 @@ namespace CB_Folder_3._3
                 if (0 != info.Parts.Length)
                 {
                     FilePartInfo part = info.Parts[0];
-                    string imageFileName = m_BatchImageFileName;
-                    SaveImageFile(part.TempFileName, imageFileName);
-                    part.FileName = imageFileName;
+                    SaveImageFile(part.TempFileName, m_BatchImageFileName);
+                    part.FileName = m_BatchImageFileName;
                 }
             }
 
@@ -1243,7 +1242,7 @@ namespace CB_Folder_3._3
                 throw new Exception("Cannot find file type converter.");
             }
 
-            ICBExporter[] exporters2 = 
+            ICBExporter[] cbExporters = 
             {
                 new ExporterImagePdf(),
                 new ExporterImagePdfStd(),
@@ -1262,7 +1261,7 @@ namespace CB_Folder_3._3
 
                 new ExporterTextTxt()
             };
-            foreach(ICBExporter exporter in exporters2)
+            foreach(ICBExporter exporter in cbExporters)
             { 
                 // The extension is recorded for the configured type even when image files are not
                 // created, since document-level names use it.

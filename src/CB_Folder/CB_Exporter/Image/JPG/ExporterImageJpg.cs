@@ -47,8 +47,7 @@ namespace CB_Folder.CB_Exporter.Image.JPG
             {
                 try
                 {
-                    var version = reader.ReadInt32();
-                    if (version != 0)
+                    if (reader.ReadInt32() != 0)
                     {
                         throw new Exception(StringId + ": Deserialization: Unexpected version.");
                     }
@@ -101,8 +100,8 @@ namespace CB_Folder.CB_Exporter.Image.JPG
         /// <param name="imageFileLevel">The image output level.</param>
         public void StartBatch(IBatch batch, IList<IExporter> exporters, IDictionary<string, string> releaseData, IApplication licenseData, DateTime exportStart, int imageFileLevel)
         {
-            // Only level 2 is accepted later in Document. Any other level fails per document, not
-            // here.
+            // Only the page level is accepted later in Document. Any other level fails per
+            // document, not here.
             m_ImageFileLevel = imageFileLevel;
             m_JPG = null;
 
@@ -135,7 +134,7 @@ namespace CB_Folder.CB_Exporter.Image.JPG
             var documentInfo = new DocumentInfo();
             // Every page becomes its own file. A document with zero pages returns an empty
             // DocumentInfo.
-            if (2 == m_ImageFileLevel)
+            if ((int)ImageLevel.Page == m_ImageFileLevel)
             {
                 // Image file
                 for (int pageNo = 1; pageNo <= document.PageCount; pageNo++)
@@ -174,8 +173,7 @@ namespace CB_Folder.CB_Exporter.Image.JPG
             // each of the input pages will be converted by Kofax to PNG/JPG/GIF etc
             m_JPG.Convert(page, outputFile);
             // Each output file holds exactly one page, hence the page count of 1.
-            var filePart = new FilePartInfo(outputFile, 1);
-            documentInfo.Append(filePart);
+            documentInfo.Append(new FilePartInfo(outputFile, 1));
         }
     }
 }

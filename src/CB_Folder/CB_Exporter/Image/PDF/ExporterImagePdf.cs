@@ -92,12 +92,12 @@ namespace CB_Folder.CB_Exporter.Image.PDF
                 bookmarks.Add(new KeyValuePair<string, int>(title, m_Pages.Count));
             }
 
-            if (0 == m_ImageFileLevel)
+            if ((int)FolderSettings.ImageLevel.Batch == m_ImageFileLevel)
             {
                 m_Bookmarks.AddRange(bookmarks);
                 m_Pages.AddRange(pages);
             }
-            else if (1 == m_ImageFileLevel)
+            else if ((int)FolderSettings.ImageLevel.Document == m_ImageFileLevel)
             {
                 Write(pages, bookmarks, m_Settings.SplitFile, info);
             }

@@ -73,15 +73,15 @@ namespace CB_Folder.CB_Exporter.Image.TIF
                 pages.Add(document.GetPage(pageNo).OutputFileName);
             }
 
-            if (0 == m_ImageFileLevel)
+            if ((int)ImageLevel.Batch == m_ImageFileLevel)
             {
                 m_BatchPages.AddRange(pages);
             }
-            else if (1 == m_ImageFileLevel)
+            else if ((int)ImageLevel.Document == m_ImageFileLevel)
             {
                 documentInfo.Append(Save(pages));
             }
-            else if (2 == m_ImageFileLevel)
+            else if ((int)ImageLevel.Page == m_ImageFileLevel)
             {
                 foreach (string page in pages)
                 {

@@ -292,7 +292,7 @@ namespace CB_Folder_3._3
             // Enums are written as offsets from their first member, so the member order of
             // ImageLevel and FullTextLevel is part of the saved format; reordering or inserting
             // members changes how existing settings load.
-            writer.Write((Int32)(ImageFileLevel-ImageLevel.Batch));
+            writer.Write(ImageFileLevel-ImageLevel.Batch);
             writer.Write(ImageFileType);
             writer.Write(ImageFileName);
 
@@ -311,7 +311,7 @@ namespace CB_Folder_3._3
             writer.Write(DocumentIndexFileName);
 
             writer.Write(FullTextCreate);
-            writer.Write((Int32)(FullTextFileLevel-FullTextLevel.Document));
+            writer.Write(FullTextFileLevel-FullTextLevel.Document);
             writer.Write(FullTextFileType);
             writer.Write(FullTextFileName);
 

@@ -38,8 +38,7 @@ namespace CB_Folder.CB_Exporter.Image.PDF {
                 // Any failure, such as an unknown version or a truncated or malformed stream, is
                 // swallowed. The partly filled settings are returned.
                 try {
-                    int ver = deserializer.ReadInt32();
-                    switch (ver) {
+                    switch (deserializer.ReadInt32()) {
                         // Version 0 reads the passwords as plain strings. Later versions read them
                         // with ReadPassword, so the two layouts are not interchangeable.
                         case 0:   // alpha and beta test

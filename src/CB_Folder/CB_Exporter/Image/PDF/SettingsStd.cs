@@ -32,8 +32,7 @@ namespace CB_Folder.CB_Exporter.Image.PDF {
                 // stream that fails to read.
                 settings.Compliance = PdfWriter.Compliance.Pdf;
                 try {
-                    int ver = deserializer.ReadInt32();
-                    switch (ver) {
+                    switch (deserializer.ReadInt32()) {
                         case 0:
                             settings.Flavour = deserializer.ReadGuid();
                             break;
